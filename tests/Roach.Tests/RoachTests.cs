@@ -1,0 +1,73 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Roach.Tests
+{
+	public class FormTests
+	{
+		static readonly string MapPath=Path.Combine(AppDomain.CurrentDomain.BaseDirectory,"sample.klz");
+		static readonly Color RoachColor=Color.FromArgb(0,0,0);
+		static readonly Color WallColor=Color.FromArgb(128,128,128);
+
+		static Control Find(Control Parent,Type Kind,string Text)
+		{
+			foreach(Control Child in Parent.Controls)
+			{
+				if(Kind.IsInstanceOfType(Child)&&Child.Text==Text)
+					return Child;
+				Control Found=Find(Child,Kind,Text);
+				if(Found!=null)
+					return Found;
+			}
+			return null;
+		}
+
+		// Answers the map dialog with the sample map from inside its modal loop, then shows the window.
+		static Form1 OpenSample()
+		{
+			Timer Answer=new Timer();
+			Answer.Interval=100;
+			Answer.Tick+=delegate
+			{
+				foreach(Form Dialog in Application.OpenForms)
+					if(Dialog.Text=="Открытие карты")
+					{
+						Answer.Stop();
+						Find(Dialog,typeof(ComboBox),"").Text=MapPath;
+						((Button)Find(Dialog,typeof(Button),"Open")).PerformClick();
+						return;
+					}
+			};
+			Answer.Start();
+			Form1 Window=new Form1();
+			Answer.Dispose();
+			Window.Show();
+			return Window;
+		}
+
+		static string State(Form1 Window)
+		{
+			return Window.Controls.Find("OutputLabel",true)[0].Text;
+		}
+
+		static Color Tile(Form1 Window,int X,int Y,int Dx)
+		{
+			Bitmap Picture=(Bitmap)((PictureBox)Window.Controls.Find("RoachMaze",true)[0]).Image;
+			return Picture.GetPixel(X*Window.TileSize+Dx,Y*Window.TileSize+Window.TileSize/2);
+		}
+
+		[Fact]
+		public void StartShowsMazeRoachAndState()
+		{
+			using(Form1 Window=OpenSample())
+			{
+				Assert.Equal("Состояние Таракана:\nx:0 y:1\nНаправление:1\nСтена сверху:-1\nСтена справа:2\nСтена снизу:-1\nСтена слева:1",State(Window));
+				Assert.Equal(RoachColor.ToArgb(),Tile(Window,0,1,24).ToArgb());
+				Assert.Equal(WallColor.ToArgb(),Tile(Window,2,1,24).ToArgb());
+			}
+		}
+	}
+}
