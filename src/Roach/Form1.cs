@@ -278,8 +278,8 @@ namespace Roach
 			// cell, so the animation starts from where the creature stood.
 			if(Tarakan.Step())
 			{
-				// With Speed 0.1 this runs 11 times, moving 1.1 tiles. Lines 281-282 then snap
-				// back to the grid cell.
+				// With Speed 0.1 this runs 11 times, moving 1.1 tiles. The lines after the loop
+				// then snap back to the grid cell and redraw it there.
 				for(int i=0;i<=1/Tarakan.GetSpeed();i++)
 				{
 					Tarakan.Step((float)Tarakan.GetSpeed());
@@ -289,6 +289,7 @@ namespace Roach
 			}
 			Tarakan.FloatX=Tarakan.GetX();
 			Tarakan.FloatY=Tarakan.GetY();
+			RoachMaze.Image=DrawMaze(Tarakan.GetX(),Tarakan.GetY(),0);
 			OutputResults();
 		}
 	}
