@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using Sydenix;
 using Xunit;
 
 namespace Roach.Tests
@@ -53,6 +54,11 @@ namespace Roach.Tests
 			return Window.Controls.Find("OutputLabel",true)[0].Text;
 		}
 
+		static void Press(Form1 Window,string Name)
+		{
+			((Button)Window.Controls.Find(Name,true)[0]).PerformClick();
+		}
+
 		static Color Tile(Form1 Window,int X,int Y,int Dx)
 		{
 			Bitmap Picture=(Bitmap)((PictureBox)Window.Controls.Find("RoachMaze",true)[0]).Image;
@@ -68,6 +74,82 @@ namespace Roach.Tests
 				Assert.Equal(RoachColor.ToArgb(),Tile(Window,0,1,24).ToArgb());
 				Assert.Equal(WallColor.ToArgb(),Tile(Window,2,1,24).ToArgb());
 			}
+		}
+
+		[Fact]
+		public void StepMovesOneCellAndStopsAtWall()
+		{
+			using(Form1 Window=OpenSample())
+			{
+				Press(Window,"GoButton");
+				Assert.Contains("x:1 y:1\n",State(Window));
+				Press(Window,"GoButton");
+				Assert.Contains("x:1 y:1\n",State(Window));
+				Assert.Equal(RoachColor.ToArgb(),Tile(Window,1,1,24).ToArgb());
+				Assert.Equal(WallColor.ToArgb(),Tile(Window,2,1,1).ToArgb());
+			}
+		}
+
+		[Fact]
+		public void TurnLeftWrapsFromUpToLeft()
+		{
+			using(Form1 Window=OpenSample())
+			{
+				Press(Window,"TurnLeft");
+				Assert.Contains("\nНаправление:0\n",State(Window));
+				Press(Window,"TurnLeft");
+				Assert.Contains("\nНаправление:3\n",State(Window));
+			}
+		}
+
+		[Fact]
+		public void TurnRightGoesRoundToUp()
+		{
+			using(Form1 Window=OpenSample())
+			{
+				Press(Window,"TurnRight");
+				Assert.Contains("\nНаправление:2\n",State(Window));
+				Press(Window,"TurnRight");
+				Press(Window,"TurnRight");
+				Assert.Contains("\nНаправление:0\n",State(Window));
+			}
+		}
+	}
+
+	public class RuleTests
+	{
+		static readonly Lab Maze=new Lab(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,"sample.klz"));
+
+		[Fact]
+		public void GetWallSeesWallsWithinViewAndMapEdges()
+		{
+			Assert.Equal(2,Maze.GetWall(2,3,0));
+			Assert.Equal(2,Maze.GetWall(3,3,2));
+			Assert.Equal(-1,Maze.GetWall(2,3,1));
+			Assert.Equal(1,Maze.GetWall(7,0,0));
+			Assert.Equal(1,Maze.GetWall(7,0,1));
+			Assert.Equal(1,Maze.GetWall(0,5,2));
+		}
+
+		[Fact]
+		public void CanGoStopsAtMapEdges()
+		{
+			Assert.False(Maze.CanGo(0,0,0));
+			Assert.False(Maze.CanGo(7,0,1));
+			Assert.False(Maze.CanGo(0,5,2));
+			Assert.False(Maze.CanGo(0,0,3));
+		}
+
+		[Fact]
+		public void TurnBackwardsByTwoOrThreeQuarters()
+		{
+			Sydenix.Roach Tarakan=new Sydenix.Roach(Maze);
+			Tarakan.TurnTo(0);
+			Tarakan.Turn(-2);
+			Assert.Equal(2,Tarakan.GetDir());
+			Tarakan.TurnTo(0);
+			Tarakan.Turn(-3);
+			Assert.Equal(1,Tarakan.GetDir());
 		}
 	}
 }
