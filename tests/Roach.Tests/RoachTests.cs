@@ -10,8 +10,8 @@ namespace Roach.Tests
 	public class FormTests
 	{
 		static readonly string MapPath=Path.Combine(AppDomain.CurrentDomain.BaseDirectory,"sample.klz");
-		static readonly Color RoachColor=Color.FromArgb(0,0,0);
-		static readonly Color WallColor=Color.FromArgb(128,128,128);
+		static readonly int RoachColor=Color.FromArgb(0,0,0).ToArgb();
+		static readonly int WallColor=Color.FromArgb(128,128,128).ToArgb();
 
 		static Control Find(Control Parent,Type Kind,string Text)
 		{
@@ -59,10 +59,10 @@ namespace Roach.Tests
 			((Button)Window.Controls.Find(Name,true)[0]).PerformClick();
 		}
 
-		static Color Tile(Form1 Window,int X,int Y,int Dx)
+		static int Tile(Form1 Window,int X,int Y,int Dx)
 		{
 			Bitmap Picture=(Bitmap)((PictureBox)Window.Controls.Find("RoachMaze",true)[0]).Image;
-			return Picture.GetPixel(X*Window.TileSize+Dx,Y*Window.TileSize+Window.TileSize/2);
+			return Picture.GetPixel(X*Window.TileSize+Dx,Y*Window.TileSize+Window.TileSize/2).ToArgb();
 		}
 
 		[Fact]
@@ -71,8 +71,8 @@ namespace Roach.Tests
 			using(Form1 Window=OpenSample())
 			{
 				Assert.Equal("Состояние Таракана:\nx:0 y:1\nНаправление:1\nСтена сверху:-1\nСтена справа:2\nСтена снизу:-1\nСтена слева:1",State(Window));
-				Assert.Equal(RoachColor.ToArgb(),Tile(Window,0,1,24).ToArgb());
-				Assert.Equal(WallColor.ToArgb(),Tile(Window,2,1,24).ToArgb());
+				Assert.Equal(RoachColor,Tile(Window,0,1,24));
+				Assert.Equal(WallColor,Tile(Window,2,1,24));
 			}
 		}
 
@@ -85,8 +85,8 @@ namespace Roach.Tests
 				Assert.Contains("x:1 y:1\n",State(Window));
 				Press(Window,"GoButton");
 				Assert.Contains("x:1 y:1\n",State(Window));
-				Assert.Equal(RoachColor.ToArgb(),Tile(Window,1,1,24).ToArgb());
-				Assert.Equal(WallColor.ToArgb(),Tile(Window,2,1,1).ToArgb());
+				Assert.Equal(RoachColor,Tile(Window,1,1,24));
+				Assert.Equal(WallColor,Tile(Window,2,1,1));
 			}
 		}
 
@@ -135,7 +135,7 @@ namespace Roach.Tests
 		public void CanGoStopsAtMapEdges()
 		{
 			Assert.False(Maze.CanGo(0,0,0));
-			Assert.False(Maze.CanGo(7,0,1));
+			Assert.False(Maze.CanGo(7,5,1));
 			Assert.False(Maze.CanGo(0,5,2));
 			Assert.False(Maze.CanGo(0,0,3));
 		}
