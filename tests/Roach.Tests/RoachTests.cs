@@ -9,7 +9,7 @@ namespace Roach.Tests
 {
 	public class FormTests
 	{
-		static readonly string MapPath=Path.Combine(AppDomain.CurrentDomain.BaseDirectory,"sample.klz");
+		internal static readonly string MapPath=Path.Combine(AppDomain.CurrentDomain.BaseDirectory,"sample.klz");
 		static readonly int RoachColor=Color.FromArgb(0,0,0).ToArgb();
 		static readonly int WallColor=Color.FromArgb(128,128,128).ToArgb();
 
@@ -118,7 +118,7 @@ namespace Roach.Tests
 
 	public class RuleTests
 	{
-		static readonly Lab Maze=new Lab(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,"sample.klz"));
+		static readonly Lab Maze=new Lab(FormTests.MapPath);
 
 		[Fact]
 		public void GetWallSeesWallsWithinViewAndMapEdges()
