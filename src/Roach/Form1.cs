@@ -29,9 +29,10 @@ namespace Roach
 		public Form1()
 		{
 			InitializeComponent();
-			OpenMapDialog.ShowDialog();
-			// Cancelling the dialog leaves FileName empty, so the map load here gets an empty
-			// path.
+			// Cancelling the dialog leaves no map: the window is left without one, and Main does
+			// not run it.
+			if(OpenMapDialog.ShowDialog()!=DialogResult.OK)
+				return;
 			Maze=new Lab(OpenMapDialog.FileName);
 			Tarakan=new Sydenix.Roach(Maze);
 			RoachImage=MyImages.Images[2];
@@ -84,6 +85,7 @@ namespace Roach
 				new Point((int)TransformCoords(RoachPosX,Angle+Math.PI/2,'x'),(int)TransformCoords(RoachPosY,Angle+Math.PI/2,'y'))
 				};
 			MazeImage.DrawImage(RoachImage,RoachPoints);
+			MazeImage.Dispose();
 			return MazeBitmap;
 		}
 
@@ -240,7 +242,9 @@ namespace Roach
 		[STAThread]
 		static void Main() 
 		{
-			Application.Run(new Form1());
+			Form1 Window=new Form1();
+			if(Window.Maze!=null)
+				Application.Run(Window);
 		}
 
 		private void TurnLeft_Click(object sender, System.EventArgs e)
@@ -278,9 +282,9 @@ namespace Roach
 			// cell, so the animation starts from where the creature stood.
 			if(Tarakan.Step())
 			{
-				// With Speed 0.1 this runs 11 times, moving 1.1 tiles. The lines after the loop
-				// then snap back to the grid cell and redraw it there.
-				for(int i=0;i<=1/Tarakan.GetSpeed();i++)
+				// With Speed 0.1 this runs 10 times, moving one tile. The lines after the loop
+				// then set the creature exactly on the grid cell and redraw it there.
+				for(int i=0;i<1/Tarakan.GetSpeed();i++)
 				{
 					Tarakan.Step((float)Tarakan.GetSpeed());
 					RoachMaze.Image=DrawMaze(Tarakan.FloatX,Tarakan.FloatY,0);

@@ -62,9 +62,11 @@ namespace Sydenix
 			RoachY=Convert.ToInt32(MapFile.ReadLine());
 			MapFile.ReadLine();
 			string TempMap=MapFile.ReadToEnd();//Заносим карту в TempMap
+			MapFile.Close();
 			// Splitting on '\n' leaves a trailing '\r' on CRLF rows. That is why the width is
-			// taken as length minus one.
-			Map=TempMap.Split('\n');//Разбиваем по строкам и заносим в Map
+			// taken as length minus one. A line end after the last row is trimmed first, so it adds
+			// no empty row.
+			Map=TempMap.TrimEnd('\r','\n').Split('\n');//Разбиваем по строкам и заносим в Map
 			MAP_HEIGHT=Map.Length;//Записываем высоту
 			MAP_WIDTH=Map[0].Length-1;//Записываем длину
 		}

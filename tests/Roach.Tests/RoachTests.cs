@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Sydenix;
 using Xunit;
@@ -26,8 +27,8 @@ namespace Roach.Tests
 			return null;
 		}
 
-		// Answers the map dialog with the sample map from inside its modal loop, then shows the window.
-		static Form1 OpenSample()
+		// Answers the map dialog from inside its modal loop: opens Map, or cancels when Map is null.
+		static Timer Answer(string Map)
 		{
 			Timer Answer=new Timer();
 			Answer.Interval=100;
@@ -37,14 +38,22 @@ namespace Roach.Tests
 					if(Dialog.Text=="Открытие карты")
 					{
 						Answer.Stop();
-						Find(Dialog,typeof(ComboBox),"").Text=MapPath;
-						((Button)Find(Dialog,typeof(Button),"Open")).PerformClick();
+						if(Map!=null)
+							Find(Dialog,typeof(ComboBox),"").Text=Map;
+						((Button)Find(Dialog,typeof(Button),Map!=null?"Open":"Cancel")).PerformClick();
 						return;
 					}
 			};
 			Answer.Start();
-			Form1 Window=new Form1();
-			Answer.Dispose();
+			return Answer;
+		}
+
+		// Opens Map through the dialog, then shows the window.
+		static Form1 OpenMap(string Map)
+		{
+			Form1 Window;
+			using(Answer(Map))
+				Window=new Form1();
 			Window.Show();
 			return Window;
 		}
@@ -68,18 +77,25 @@ namespace Roach.Tests
 		[Fact]
 		public void StartShowsMazeRoachAndState()
 		{
-			using(Form1 Window=OpenSample())
+			using(Form1 Window=OpenMap(MapPath))
 			{
 				Assert.Equal("Состояние Таракана:\nx:0 y:1\nНаправление:1\nСтена сверху:-1\nСтена справа:2\nСтена снизу:-1\nСтена слева:1",State(Window));
 				Assert.Equal(RoachColor,Tile(Window,0,1,24));
 				Assert.Equal(WallColor,Tile(Window,2,1,24));
 			}
+			string Ended=Path.Combine(AppDomain.CurrentDomain.BaseDirectory,"ended.klz");
+			File.WriteAllText(Ended,File.ReadAllText(MapPath)+"\r\n");
+			using(Form1 Window=OpenMap(Ended))
+				Assert.Equal(6,Window.Maze.MAP_HEIGHT);
+			// Cancelling the dialog ends the program without running the window.
+			using(Answer(null))
+				typeof(Form1).GetMethod("Main",BindingFlags.NonPublic|BindingFlags.Static).Invoke(null,null);
 		}
 
 		[Fact]
 		public void StepMovesOneCellAndStopsAtWall()
 		{
-			using(Form1 Window=OpenSample())
+			using(Form1 Window=OpenMap(MapPath))
 			{
 				Press(Window,"GoButton");
 				Assert.Contains("x:1 y:1\n",State(Window));
@@ -93,7 +109,7 @@ namespace Roach.Tests
 		[Fact]
 		public void TurnLeftWrapsFromUpToLeft()
 		{
-			using(Form1 Window=OpenSample())
+			using(Form1 Window=OpenMap(MapPath))
 			{
 				Press(Window,"TurnLeft");
 				Assert.Contains("\nНаправление:0\n",State(Window));
@@ -105,7 +121,7 @@ namespace Roach.Tests
 		[Fact]
 		public void TurnRightGoesRoundToUp()
 		{
-			using(Form1 Window=OpenSample())
+			using(Form1 Window=OpenMap(MapPath))
 			{
 				Press(Window,"TurnRight");
 				Assert.Contains("\nНаправление:2\n",State(Window));
