@@ -48,11 +48,11 @@ namespace Roach.Tests
 			return Answer;
 		}
 
-		// Opens Map through the dialog, then shows the window.
-		static Form1 OpenMap(string Map)
+		// Opens the sample map through the dialog, then shows the window.
+		static Form1 OpenSample()
 		{
 			Form1 Window;
-			using(Answer(Map))
+			using(Answer(MapPath))
 				Window=new Form1();
 			Window.Show();
 			return Window;
@@ -77,7 +77,7 @@ namespace Roach.Tests
 		[Fact]
 		public void StartShowsMazeRoachAndState()
 		{
-			using(Form1 Window=OpenMap(MapPath))
+			using(Form1 Window=OpenSample())
 			{
 				Assert.Equal("Состояние Таракана:\nx:0 y:1\nНаправление:1\nСтена сверху:-1\nСтена справа:2\nСтена снизу:-1\nСтена слева:1",State(Window));
 				Assert.Equal(RoachColor,Tile(Window,0,1,24));
@@ -85,8 +85,7 @@ namespace Roach.Tests
 			}
 			string Ended=Path.Combine(AppDomain.CurrentDomain.BaseDirectory,"ended.klz");
 			File.WriteAllText(Ended,File.ReadAllText(MapPath)+"\r\n");
-			using(Form1 Window=OpenMap(Ended))
-				Assert.Equal(6,Window.Maze.MAP_HEIGHT);
+			Assert.Equal(6,new Lab(Ended).MAP_HEIGHT);
 			// Cancelling the dialog ends the program without running the window.
 			using(Answer(null))
 				typeof(Form1).GetMethod("Main",BindingFlags.NonPublic|BindingFlags.Static).Invoke(null,null);
@@ -95,7 +94,7 @@ namespace Roach.Tests
 		[Fact]
 		public void StepMovesOneCellAndStopsAtWall()
 		{
-			using(Form1 Window=OpenMap(MapPath))
+			using(Form1 Window=OpenSample())
 			{
 				Press(Window,"GoButton");
 				Assert.Contains("x:1 y:1\n",State(Window));
@@ -109,7 +108,7 @@ namespace Roach.Tests
 		[Fact]
 		public void TurnLeftWrapsFromUpToLeft()
 		{
-			using(Form1 Window=OpenMap(MapPath))
+			using(Form1 Window=OpenSample())
 			{
 				Press(Window,"TurnLeft");
 				Assert.Contains("\nНаправление:0\n",State(Window));
@@ -121,7 +120,7 @@ namespace Roach.Tests
 		[Fact]
 		public void TurnRightGoesRoundToUp()
 		{
-			using(Form1 Window=OpenMap(MapPath))
+			using(Form1 Window=OpenSample())
 			{
 				Press(Window,"TurnRight");
 				Assert.Contains("\nНаправление:2\n",State(Window));
