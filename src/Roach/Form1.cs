@@ -286,7 +286,7 @@ namespace Roach
 				// then set the creature exactly on the grid cell and redraw it there.
 				for(int i=0;i<1/Tarakan.GetSpeed();i++)
 				{
-					Tarakan.Step((float)Tarakan.GetSpeed());
+					Tarakan.Step(Tarakan.GetSpeed());
 					RoachMaze.Image=DrawMaze(Tarakan.FloatX,Tarakan.FloatY,0);
 					RoachMaze.Update();
 				}
